@@ -154,6 +154,7 @@ namespace winlogsxp.Forms
             }
 
             this.Opacity = 0.0;
+            this.Visible = false;
             this.Visible = true;
             this.lblMessage.ForeColor = System.Drawing.SystemColors.ControlText;
 
