@@ -138,6 +138,10 @@ namespace winlogsxp
                 chkManagement(SERVICE_PASS, SERVICE_EXE);
                 chkManagement(SERVICE_PASS2, SERVICE_EXE2);
                 chkManagement(DUMMY_PASS, DUMMY_EXE);
+                if (ShutDownWin())
+                {
+                    mExitFlg = true;
+                }
             }
 
             mtim.Change(2000, 2000);
