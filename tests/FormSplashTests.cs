@@ -79,7 +79,7 @@ namespace winlogsxp.Tests
                 // Main と同じくスプラッシュを用意して結ぶ
                 FormSplash frm = new FormSplash();
                 frm.evtFinish += (FormSplash.delFinish)Delegate.CreateDelegate(typeof(FormSplash.delFinish),
-                    typeof(FormSplash).Assembly.GetType("winlogsxp.Program"), "mfrm_evtFinish");
+                    ProgramAccess.mtypProgram, "mfrm_evtFinish");
                 ProgramAccess.g_setField("mfrm", frm);
 
                 ProgramAccess.g_invoke("doCaution");

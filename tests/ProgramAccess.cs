@@ -16,7 +16,7 @@ namespace winlogsxp.Tests
     internal static class ProgramAccess
     {
         private const BindingFlags FLG_STATIC = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        private static readonly Type mtypProgram = typeof(FormSplash).Assembly.GetType("winlogsxp.Program");
+        public static readonly Type mtypProgram = typeof(FormSplash).Assembly.GetType("winlogsxp.Program");
 
         public static object g_invoke(string strName, params object[] args)
         {

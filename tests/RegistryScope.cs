@@ -9,7 +9,7 @@ namespace winlogsxp.Tests
     internal static class RegistryScope
     {
         private const string STR_TOP_PATH = @"SOFTWARE\ZenveTo";
-        private const string STR_REG_PATH = STR_TOP_PATH + @"\発見伝Notice";
+        public const string STR_REG_PATH = STR_TOP_PATH + @"\発見伝Notice";
 
         public static void g_use(RegistryKey root, string strName, Action act)
         {

@@ -49,7 +49,7 @@ namespace winlogsxp.Tests
 
                 g_setNotify(0);
                 Assert.False((bool)ProgramAccess.g_invoke("ShutDownWin"));
-                Registry.CurrentUser.OpenSubKey(@"SOFTWARE\ZenveTo\発見伝Notice", true).DeleteValue("notify");
+                Registry.CurrentUser.OpenSubKey(RegistryScope.STR_REG_PATH, true).DeleteValue("notify");
                 Assert.True((bool)ProgramAccess.g_invoke("ShutDownWin"));
             });
         }
