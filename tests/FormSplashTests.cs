@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using winlogsxp.Forms;
 using Xunit;
 
@@ -76,14 +79,27 @@ namespace winlogsxp.Tests
                 File.WriteAllText(Path.Combine(STR_ALERT_DIR, "20261210120000_a"), "");
                 Assert.True((bool)ProgramAccess.g_invoke("chkAlertEntries"));
 
-                // Main と同じくスプラッシュを用意して結ぶ
-                FormSplash frm = new FormSplash();
-                frm.evtFinish += (FormSplash.delFinish)Delegate.CreateDelegate(typeof(FormSplash.delFinish),
-                    ProgramAccess.mtypProgram, "mfrm_evtFinish");
-                ProgramAccess.g_setField("mfrm", frm);
+                // 起動（ライセンス拒否で戻る）が用意したスプラッシュに、開発モードの定期処理をタイマーのスレッドから
+                ProgramAccess.g_invoke("Main", new object[] { new string[0] });
+                ProgramAccess.g_setField("IsVisualStudio", true);
+                FormSplash frm = (FormSplash)ProgramAccess.g_getField("mfrm");
+                int intThreadId = 0;
+                frm.evtFinish += () => intThreadId = Thread.CurrentThread.ManagedThreadId;
+                using (System.Threading.Timer tim = new System.Threading.Timer(o => { }))
+                {
+                    ProgramAccess.g_setField("mtim", tim);
+                    Task tsk = Task.Run(() => ProgramAccess.g_invoke("mtim_Tick", new object[] { null }));
+                    // Main の常駐ループと同じくメッセージを処理する
+                    while (!tsk.IsCompleted)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(100);
+                    }
+                    tsk.Wait();
+                }
 
-                ProgramAccess.g_invoke("doCaution");
-
+                // 注意喚起は Main のスレッドで表示する
+                Assert.Equal(Thread.CurrentThread.ManagedThreadId, intThreadId);
                 Assert.Equal("Caution 不正検知が行われました", ProgramAccess.g_getText(frm, "lblMessage"));
             });
         }

@@ -33,6 +33,7 @@ namespace winlogsxp
         private static CCALib.LicenceAvailable mla = null;
         private static bool mfrmOpen = false;
         private static System.Threading.Timer mtim = null;
+        private static SynchronizationContext msync = null;
         private static bool mExitFlg = false;
         private static int mLicenseCheckCounter = 0;
 
@@ -49,6 +50,7 @@ namespace winlogsxp
 
             mfrm = new FormSplash();
             mfrm.evtFinish += new FormSplash.delFinish(mfrm_evtFinish);
+            msync = new WindowsFormsSynchronizationContext();
             IsVisualStudio = false;
 
             // ライセンス確認
@@ -130,7 +132,8 @@ namespace winlogsxp
 
             if (chkAlertEntries())
             {
-                doCaution();
+                // スプラッシュは Main のスレッドで表示する
+                msync.Send(delegate { doCaution(); }, null);
             }
 
             if (!IsVisualStudio)
