@@ -5,7 +5,7 @@ using Xunit;
 namespace winlogsxp.Tests
 {
     /// <summary>
-    /// 共通処理（src/2.4.1/baseobj）のテスト
+    /// 共通処理（SelectCommon / SelectReg）のテスト
     /// </summary>
     public class BaseObjTests
     {
