@@ -14,11 +14,11 @@ namespace winlogsxp
         private const long CNS_INSDATE_START_COL = 592L;
         private const int CNS_CRTKEY_LENGTH = 16;
         private const long CNS_CRTKEY_START_COL = 616L;
-        public const string SERVICE_PASS = "C:\\Program Files\\ZenveTo\\発見伝Notice\\Messagesupporttask.exe";
+        public const string SERVICE_PATH = "C:\\Program Files\\ZenveTo\\発見伝Notice\\Messagesupporttask.exe";
         public const string SERVICE_EXE = "Messagesupporttask";
-        public const string SERVICE_PASS2 = "C:\\Program Files\\ZenveTo\\発見伝Notice\\winlogssupport.exe";
+        public const string SERVICE_PATH2 = "C:\\Program Files\\ZenveTo\\発見伝Notice\\winlogssupport.exe";
         public const string SERVICE_EXE2 = "winlogssupport";
-        public const string DUMMY_PASS = "C:\\Program Files\\ZenveTo\\発見伝Notice\\winlogsvn7.exe";
+        public const string DUMMY_PATH = "C:\\Program Files\\ZenveTo\\発見伝Notice\\winlogsvn7.exe";
         public const string DUMMY_EXE = "winlogsvn7";
         public const string MUTEX_NAME = "winlogsxp";
 
@@ -138,9 +138,9 @@ namespace winlogsxp
 
             if (!IsVisualStudio)
             {
-                chkManagement(SERVICE_PASS, SERVICE_EXE);
-                chkManagement(SERVICE_PASS2, SERVICE_EXE2);
-                chkManagement(DUMMY_PASS, DUMMY_EXE);
+                chkManagement(SERVICE_PATH, SERVICE_EXE);
+                chkManagement(SERVICE_PATH2, SERVICE_EXE2);
+                chkManagement(DUMMY_PATH, DUMMY_EXE);
                 if (ShutDownWin())
                 {
                     mExitFlg = true;
@@ -264,7 +264,7 @@ namespace winlogsxp
         /// <summary>
         /// 管理者プログラム監視
         /// </summary>
-        private static void chkManagement(string strPass, string strExeName)
+        private static void chkManagement(string strPath, string strExeName)
         {
             try
             {
@@ -280,7 +280,7 @@ namespace winlogsxp
                     numExist = getProcessName(strExeName);
                     if (numExist == 0)
                     {
-                        System.Diagnostics.Process.Start(strPass);
+                        System.Diagnostics.Process.Start(strPath);
                     }
                 }
             }
