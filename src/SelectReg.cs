@@ -36,7 +36,7 @@ public static class SelectReg
     private const string USB_NOT_WRITE_PATH = @"System\CurrentControlSet\Control\StorageDevicePolicies";
 
     //リムーバブル禁止キー
-    private const string USB_NOT_WHITE_KEY = "WriteProtect";
+    private const string USB_NOT_WRITE_KEY = "WriteProtect";
 
     //起動制限のパス
     private const string DEVICE_ENABLE_PATH = @"SOFTWARE\ZenveTo\発見伝Notice";        
@@ -120,7 +120,7 @@ public static class SelectReg
     public static int getRegUSBNotWrite()
     {
         RegistryKey registryKey = getRegUSBNotWriteTarget();
-        return (int)registryKey.GetValue(USB_NOT_WHITE_KEY);
+        return (int)registryKey.GetValue(USB_NOT_WRITE_KEY);
     }
 
     /// <summary>
@@ -195,7 +195,7 @@ public static class SelectReg
     public static void setRegUSBNotWrite(int intNotWrite)
     {
         RegistryKey registryKey = setRegUSBNotWriteTarget();
-        registryKey.SetValue(USB_NOT_WHITE_KEY, intNotWrite);
+        registryKey.SetValue(USB_NOT_WRITE_KEY, intNotWrite);
     }
 
     /// <summary>
